@@ -1,0 +1,90 @@
+using GallaTra.Models;
+using GallaTra.Services;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace GallaTra.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class SetClassWorksDetailPage : ContentPage
+    {
+        List<StudentClassWorksViewModel> _ClassWorks;
+        int _ClassId;
+        int _SessionId;
+
+        public SetClassWorksDetailPage(ClassSessionViewModel session)
+        {
+            InitializeComponent();
+            _ClassId = session.ClassId;
+            _SessionId = session.ClassSessionId;
+
+            string title = PublicTools.ShamsiDayOfWeek(session.SessionDate.DayOfWeek);
+            title += "  " + PublicTools.MiladiToShamsiTime(session.SessionDate);
+            Title = title;
+
+            // Blocks the constructor until the class works load; the list is bound only after the
+            // call returns.
+            var task = Task.Run(async () => await ApiServices.GetClassWorksAsync(session.ClassSessionId));
+            _ClassWorks = task.Result;
+            lstAbsents.ItemsSource = _ClassWorks;
+        }
+
+        /// <summary>
+        /// Checks every row before any submit; the first row that fails shows an alert and stops,
+        /// so nothing is sent until all rows pass.
+        /// </summary>
+        private void btnSetClassWorks_Clicked(object sender, EventArgs e)
+        {
+            var classInfo = App._teacherClasses.Single(tc => tc.ClassID == _ClassId);
+            var classTypeId = classInfo.ClassTypeID;
+            var departmentId = classInfo.DepartmentID;
+            foreach (var item in _ClassWorks)
+            {
+                // AbsentStatus and WorkStatus are picker indexes; 0 is the first picker entry, so
+                // a row left at 0 blocks submission.
+                if (item.AbsentStatus == 0)
+                {
+                    DisplayAlert("خطا", "لطفا وضعیت حضور غیاب همه را مشخص کنید", "تایید");
+                    return;
+                }
+                if (item.AbsentStatus == 1)
+                {
+                    // Activity rating and note are required for present students only in class
+                    // types 39 and 40 or department 5.
+                    if (classTypeId == 39 || classTypeId == 40 || departmentId == 5)
+                    {
+                        if (item.WorkStatus == 0 || string.IsNullOrWhiteSpace(item.Note))
+                        {
+                            DisplayAlert("خطا", "لطفا همه موارد را برای دانشجویان حاضر پر کنید", "تایید");
+                            return;
+                        }
+                    }
+                }
+            }
+
+            var task = Task.Run(async () => await ApiServices.SetClassWorksAsync(_SessionId, _ClassWorks));
+            var res = task.Result;
+            if (res)
+            {
+                DisplayAlert("ثبت فعالیت ها", "غیبت ها و فعالیتها با موفقیت ثبت شدند", "تایید");
+            }
+            else
+            {
+                DisplayAlert("خطا", "متاسفانه در هنگام ثبت خطایی رخ داده است", "تایید");
+            }
+
+            // Pops this page whether the submit succeeded or failed; Android pops a second page as
+            // well.
+            Navigation.PopAsync();
+            if (DeviceInfo.Platform == DevicePlatform.Android)
+            {
+                Navigation.PopAsync();
+            }
+        }
+    }
+}
