@@ -1,15 +1,16 @@
 using GallaTra.Models;
 using GallaTra.Pages;
 using GallaTra.Services;
-using Syncfusion.Licensing;
 using System;
+using System.Collections.ObjectModel;
+using System.Net.Http;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 
 namespace GallaTra
 {
-    public partial class App : Application
+    public partial class App : Xamarin.Forms.Application
     {
         /*
                 Define Color styles */
@@ -20,9 +21,22 @@ namespace GallaTra
         /// </summary>
         public static Color _navBarColor = Color.FromRgb(248, 249, 250);
 
-        public static User _CurrentUser { get; set; }
+        public static UserDataViewModel _CurrentUser { get; set; }
         public static string AppToken { set; get; }
         public static bool IsLoggedIn { set; get; }
+
+        public static HttpClient _webClient;
+        public static string _BaseApiUrl = "http://localhost:5080/";
+        public static ObservableCollection<ClassInfoViewModel> _teacherClasses;
+
+        public App()
+        {
+            InitializeComponent();
+
+            _webClient = new HttpClient { BaseAddress = new Uri(_BaseApiUrl) };
+            ApplyBackgroundColor();
+            MainPage = new LoginPage();
+        }
 
         /// <summary>
         /// This writes shared static colours. Anything that copied a Color before this call keeps

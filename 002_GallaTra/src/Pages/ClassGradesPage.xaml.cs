@@ -26,7 +26,7 @@ namespace GallaTra.Pages
 
             // Blocks the constructor until the terms arrive; the picker needs them before
             // SelectedIndex can be set.
-            var terms = Task.Run(async () => await ApiServices.GetLatestTerms(maxCount: 5)).Result;
+            var terms = Task.Run(async () => await ApiServices.GetLatestTerms(count: 5)).Result;
 
             pkTerm.ItemsSource = terms;
             pkTerm.ItemDisplayBinding = new Binding("value");
@@ -51,7 +51,7 @@ namespace GallaTra.Pages
 
 
             var classes = Task.Run(async () =>
-                await ApiServices.GetClassCodesConAsync(boysGirls: BoysGirls, termId: TermId, userId: App._CurrentUser.UserId)
+                await ApiServices.GetClassCodesConAsync(BoysGirls: BoysGirls, TermId: TermId, TeacherId: App._CurrentUser.UserId)
             ).Result;
 
             // With no classes, the student list is hidden and the class picker stays disabled,
@@ -93,7 +93,7 @@ namespace GallaTra.Pages
             // Single expects exactly one student in the loaded class with this id.
             StudentSimpleInfoViewModel student = _classStudents.Single(st => st.StudentId == studentId);
 
-            Navigation.PushAsync(new GradesPage(_ClassId: classId, _Student: student));
+            Navigation.PushAsync(new GradesPage(classId: classId, student: student));
         }
 
         private void PkClasses_SelectedIndexChanged(object sender, EventArgs e)
@@ -104,7 +104,7 @@ namespace GallaTra.Pages
                 int classId = ((SimpleKeyValue)pkClasses.SelectedItem).key;
 
                 _classStudents = Task.Run(async () =>
-                        await ApiServices.GetClassStudentsAsync(classId: classId)
+                        await ApiServices.GetClassStudentsAsync(ClassId: classId)
                     ).Result;
 
                 lstStudents.ItemsSource = _classStudents;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using GallaTra.Models;
 using GallaTra.Services;
-using Syncfusion.XForms.BadgeView;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

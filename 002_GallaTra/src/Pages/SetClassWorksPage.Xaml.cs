@@ -1,4 +1,3 @@
-using GallaTra.Helpers;
 using GallaTra.Models;
 using GallaTra.Services;
 using System;

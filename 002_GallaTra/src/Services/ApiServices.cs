@@ -14,6 +14,11 @@ namespace GallaTra.Services
 
         }
 
+        public static void AddDebugMsg(string title, string message)
+        {
+            System.Diagnostics.Debug.WriteLine(title + ": " + message);
+        }
+
         #region Public
         public static async Task<DateTime?> GetServerCurrentDateTime()
         {
