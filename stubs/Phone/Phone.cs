@@ -90,9 +90,23 @@ namespace PhoneStandIn
             {
                 item.PropertyChanged += onChange;
                 foreach (var section in item.Items)
+                {
                     section.PropertyChanged += onChange;
+                    ((IShellSectionController)section).NavigationRequested += (s, e) => e.Task = Animation();
+                }
             }
             CreateContent(shell);
+        }
+
+        /// <summary>
+        /// A renderer animates a push or pop: the navigation ends on a later turn of the main
+        /// thread.
+        /// </summary>
+        Task<bool> Animation()
+        {
+            var done = new TaskCompletionSource<bool>();
+            Main.Post(_ => done.SetResult(true), null);
+            return done.Task;
         }
 
         static void CreateContent(Shell shell)
