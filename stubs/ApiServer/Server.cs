@@ -14,6 +14,7 @@ namespace ApiServer
             if (builder.Configuration["urls"] == null)
                 builder.WebHost.UseUrls("http://localhost:5080");
             var store = Store.Load(builder.Configuration["data"] ?? Path.Combine(AppContext.BaseDirectory, "data.json"));
+            builder.Services.AddSingleton(store);
             var app = builder.Build();
             Map(app, store);
             return app;

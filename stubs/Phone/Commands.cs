@@ -24,7 +24,7 @@ namespace PhoneStandIn
                     var (name, nth) = words.Length > 1 ? Target(words[1]) : ("", 1);
                     switch (words[0])
                     {
-                        case "tap": phone.Tap(name, words.Length > 2 ? int.Parse(words[2]) : nth); break;
+                        case "tap": Tap(phone, line.Trim().Substring(4)); break;
                         case "type": phone.Type(name, words.Length > 2 ? words[2] : "", nth); break;
                         case "pick": phone.Pick(name, int.Parse(words[2]), nth); break;
                         case "toggle": phone.Toggle(name, nth); break;
@@ -42,6 +42,21 @@ namespace PhoneStandIn
                     output.WriteLine("error: " + e.Message);
                 }
                 output.WriteLine(phone.Screen());
+            }
+        }
+
+        /// <summary>
+        /// tap NAME [N]: a name may hold spaces, as a button's text does.
+        /// </summary>
+        static void Tap(Phone phone, string rest)
+        {
+            int space = rest.LastIndexOf(' ');
+            if (space > 0 && int.TryParse(rest.Substring(space + 1), out int nth))
+                phone.Tap(rest.Substring(0, space), nth);
+            else
+            {
+                var (name, n) = Target(rest);
+                phone.Tap(name, n);
             }
         }
 

@@ -21,6 +21,7 @@ namespace GallaTra.Tests
         public const string UserName = "teacher";
         public const string Password = "teacher1405";
         readonly WebApplication _Server;
+        public ApiServer.Store Store => (ApiServer.Store)_Server.Services.GetService(typeof(ApiServer.Store));
         public Phone Phone { get; private set; }
 
         public Setup(bool signIn = true, Action<JsonNode> data = null, OSAppTheme theme = OSAppTheme.Light)
