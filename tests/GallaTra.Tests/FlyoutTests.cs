@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Threading.Tasks;
 using System.Net.Http;
 using GallaTra.Pages;
 using Xamarin.Essentials;
@@ -49,13 +50,13 @@ namespace GallaTra.Tests
         }
 
         [Fact]
-        public void MessagesComeNewestFirstWithLinksAndRefresh()
+        public async Task MessagesComeNewestFirstWithLinksAndRefresh()
         {
             using var setup = new Setup();
             var phone = setup.Phone;
             phone.Go("personalmessages");
             Assert.Contains("برنامه ترم زمستان\nبرنامه ترم زمستان در https://www.example.com/winterقرار گرفت. \r\nلطفاً بررسی کنید. \nlink https://www.example.com/winter\nمدیریت\n1405/09/20 16:20\nجلسه اساتید\n", phone.Screen());
-            Assert.Equal("22", SecureStorage.GetAsync("latestMessageIdTea").Result);
+            Assert.Equal("22", await SecureStorage.GetAsync("latestMessageIdTea"));
             phone.Tap("https://www.example.com/winter");
             Assert.Equal(new[] { "open https://www.example.com/winter" }, PhoneDevice.Actions);
 
@@ -63,12 +64,12 @@ namespace GallaTra.Tests
             phone.Refresh("RefreshV");
             Assert.Contains("== پیامهای شخصی ==\nکارگاه\nکارگاه آموزشی شنبه \n", phone.Screen());
             Assert.Equal(1, phone.Screen().Split("جلسه اساتید\n").Length - 1);
-            Assert.Equal("23", SecureStorage.GetAsync("latestMessageIdTea").Result);
+            Assert.Equal("23", await SecureStorage.GetAsync("latestMessageIdTea"));
             Assert.False(phone.Run(() => phone.Find<RefreshView>("RefreshV").IsRefreshing));
         }
 
         [Fact]
-        public void EachNewsTabListsItsCategoryAndOpensTheNews()
+        public async Task EachNewsTabListsItsCategoryAndOpensTheNews()
         {
             using var setup = new Setup();
             var phone = setup.Phone;
@@ -82,23 +83,23 @@ namespace GallaTra.Tests
             Assert.IsType<WebViewerPage>(phone.CurrentPage);
             string url = App._BaseApiUrl + "Page/m/News/2f0c6c7e-3c4f-4a0e-9a57-1c1f1d0a0004";
             Assert.Contains("== افتتاح شعبه غرب ==\nweb WViewer " + url, phone.Screen());
-            Assert.Contains("شعبه غرب مؤسسه افتتاح شد.", new HttpClient().GetStringAsync(url).Result);
+            Assert.Contains("شعبه غرب مؤسسه افتتاح شد.", await new HttpClient().GetStringAsync(url));
         }
 
         [Fact]
-        public void TheAboutPagesShowTheInstituteAndTheVersion()
+        public async Task TheAboutPagesShowTheInstituteAndTheVersion()
         {
             using var setup = new Setup();
             var phone = setup.Phone;
             phone.Go("about");
             Assert.Contains("web WViewer " + App._BaseApiUrl + "Page/m/About", phone.Screen());
-            Assert.Contains("مؤسسه زبان نمونه", new HttpClient().GetStringAsync(App._BaseApiUrl + "Page/m/About").Result);
+            Assert.Contains("مؤسسه زبان نمونه", await new HttpClient().GetStringAsync(App._BaseApiUrl + "Page/m/About"));
             phone.Go("aboutapp");
             Assert.Equal(AppInfo.VersionString, setup.Text("lblAppVersion"));
         }
 
         [Fact]
-        public void LogOffForgetsTheCredentialsAndShowsSignIn()
+        public async Task LogOffForgetsTheCredentialsAndShowsSignIn()
         {
             using var setup = new Setup(signIn: false);
             setup.SignIn(remember: true);
@@ -106,8 +107,8 @@ namespace GallaTra.Tests
             phone.Go("logoff");
             phone.Tap("btnLogOff");
             Assert.IsType<LoginPage>(phone.CurrentPage);
-            Assert.Null(SecureStorage.GetAsync("userNameTea").Result);
-            Assert.Null(SecureStorage.GetAsync("passTea").Result);
+            Assert.Null(await SecureStorage.GetAsync("userNameTea"));
+            Assert.Null(await SecureStorage.GetAsync("passTea"));
             Assert.Null(App._CurrentUser);
             Assert.Null(App._teacherClasses);
 

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Net.Http;
 using GallaTra.Pages;
 using SkiaSharp;
@@ -22,7 +23,7 @@ namespace GallaTra.Tests
         }
 
         [Fact]
-        public void AMailIsCheckedSentWithAResizedPictureViewedAndDeleted()
+        public async Task AMailIsCheckedSentWithAResizedPictureViewedAndDeleted()
         {
             using var setup = new Setup();
             var phone = setup.Phone;
@@ -44,7 +45,7 @@ namespace GallaTra.Tests
 
             string url = phone.Run(() => (string)phone.Find<ImageButton>("btnPlay").CommandParameter);
             Assert.EndsWith("/photo.jpg", url);
-            using (var codec = SKCodec.Create(new MemoryStream(new HttpClient().GetByteArrayAsync(url).Result)))
+            using (var codec = SKCodec.Create(new MemoryStream(await new HttpClient().GetByteArrayAsync(url))))
             {
                 Assert.Equal(SKEncodedImageFormat.Jpeg, codec.EncodedFormat);
                 Assert.Equal((1200, 800), (codec.Info.Width, codec.Info.Height));

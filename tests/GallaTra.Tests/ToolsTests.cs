@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Net.Http;
-using System.Threading;
 using GallaTra.Models;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -12,7 +12,7 @@ namespace GallaTra.Tests
     public class ToolsTests
     {
         [Fact]
-        public void AClassChatLoadsSendsReceivesByTheTimerAndSpeaks()
+        public async Task AClassChatLoadsSendsReceivesByTheTimerAndSpeaks()
         {
             using var setup = new Setup();
             var phone = setup.Phone;
@@ -37,8 +37,8 @@ namespace GallaTra.Tests
             Assert.Equal("", phone.Run(() => phone.Find<Editor>("txtMsg").Text));
 
             var student = new { ClassId = 101, StudentId = 503, SenderName = "مینا حسینی", SendDate = System.DateTime.Now, ChatMsg = "Thank you!" };
-            Assert.True(new HttpClient().PostAsJsonAsync(App._BaseApiUrl + "api/Chat/SetChatMsg", student).Result.IsSuccessStatusCode);
-            Thread.Sleep(1500);
+            Assert.True((await new HttpClient().PostAsJsonAsync(App._BaseApiUrl + "api/Chat/SetChatMsg", student)).IsSuccessStatusCode);
+            await Task.Delay(1500);
             phone.WaitIdle();
             Assert.Equal(new[] { "See you on Monday.", "Thank you!" }, Lines().Skip(3).Select(c => c.ChatMsg));
             Assert.Equal("#0c5460", Lines().Last().TextColor);
