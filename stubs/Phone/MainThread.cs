@@ -37,28 +37,6 @@ namespace PhoneStandIn
             }
         }
 
-        public override void Send(SendOrPostCallback work, object state)
-        {
-            if (IsCurrent)
-            {
-                work(state);
-                return;
-            }
-            Exception failure = null;
-            using (var done = new ManualResetEventSlim())
-            {
-                Post(s =>
-                {
-                    try { work(s); }
-                    catch (Exception e) { failure = e; }
-                    finally { done.Set(); }
-                }, state);
-                done.Wait();
-            }
-            if (failure != null)
-                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(failure).Throw();
-        }
-
         public override void OperationStarted()
         {
             lock (_Lock)

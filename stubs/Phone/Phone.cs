@@ -72,9 +72,7 @@ namespace PhoneStandIn
         {
             EnableTree(page);
             if (page is Shell shell)
-            {
                 HookShell(shell);
-            }
             ((IPageController)page).SendAppearing();
         }
 
@@ -187,7 +185,9 @@ namespace PhoneStandIn
         /// <summary>
         /// The page on top: the last modal page, else the Shell's or the main page's current page.
         /// </summary>
-        public Page CurrentPage => Run(() => Top(App.MainPage.Navigation.ModalStack.LastOrDefault() ?? App.MainPage));
+        public Page CurrentPage => Run(TopPage);
+
+        Page TopPage() => Top(App.MainPage.Navigation.ModalStack.LastOrDefault() ?? App.MainPage);
 
         static Page Top(Page page)
         {
@@ -290,7 +290,7 @@ namespace PhoneStandIn
             var text = new StringBuilder();
             if (App.MainPage is Shell shell)
                 text.AppendLine("routes: " + string.Join(" ", shell.Items.SelectMany(i => i.Items).SelectMany(s => s.Items).Select(c => c.Route)));
-            var page = Top(App.MainPage.Navigation.ModalStack.LastOrDefault() ?? App.MainPage);
+            var page = TopPage();
             if (page == null)
                 return text.ToString();
             text.AppendLine("== " + page.Title + " ==");
@@ -359,19 +359,7 @@ namespace PhoneStandIn
             public Element Content;
         }
 
-        readonly struct Node
-        {
-            public Node(Element element, int depth, bool visible)
-            {
-                Element = element;
-                Depth = depth;
-                Visible = visible;
-            }
-
-            public Element Element { get; }
-            public int Depth { get; }
-            public bool Visible { get; }
-        }
+        readonly record struct Node(Element Element, int Depth, bool Visible);
 
         IEnumerable<Node> Walk(Element element, int depth = 0, bool visible = true)
         {
@@ -423,8 +411,7 @@ namespace PhoneStandIn
             var rows = _Rows.GetOrCreateValue(list);
             if (!rows.TryGetValue(item, out View view))
             {
-                var template = list.ItemTemplate is DataTemplateSelector selector ? selector.SelectTemplate(item, list) : list.ItemTemplate;
-                view = (View)template.CreateContent();
+                view = (View)list.ItemTemplate.CreateContent();
                 view.BindingContext = item;
                 view.Parent = list;
                 EnableTree(view);
