@@ -6,7 +6,7 @@ namespace PhoneStandIn
 {
     public static class Commands
     {
-        const string Help = "commands: tap NAME [N], type NAME TEXT, pick NAME INDEX, toggle NAME, refresh NAME, choose PATH, go ROUTE, back, answer yes|no, screen, quit (NAME#N: the Nth NAME, e.g. the one in list row N)";
+        const string Help = "commands: tap NAME [N], type NAME TEXT, pick NAME INDEX, toggle NAME, refresh NAME, choose PATH, go ROUTE, link URL, back, answer yes|no, screen, quit (NAME#N: the Nth NAME, e.g. the one in list row N)";
 
         public static void Run(Phone phone, TextReader input, TextWriter output)
         {
@@ -31,6 +31,7 @@ namespace PhoneStandIn
                         case "refresh": phone.Refresh(name); break;
                         case "choose": phone.Choose(line.Trim().Substring(7)); break;
                         case "go": phone.Go(name); break;
+                        case "link": phone.Link(line.Trim().Substring(5)); break;
                         case "back": phone.Back(); break;
                         case "answer": phone.NextAnswer = name == "yes"; break;
                         case "screen": break;

@@ -264,6 +264,15 @@ namespace PhoneStandIn
         public void Go(string route) => RunAsync(() => Shell.Current.GoToAsync(route.StartsWith("/") ? route : "//" + route));
 
         /// <summary>
+        /// An app link, as the system delivers it to the running app.
+        /// </summary>
+        public void Link(string url)
+        {
+            var uri = new Uri(url);
+            Run(() => App.SendOnAppLinkRequestReceived(uri));
+        }
+
+        /// <summary>
         /// The back button: the top modal page, else the main page, as Android sends it.
         /// </summary>
         public void Back()

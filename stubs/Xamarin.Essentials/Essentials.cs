@@ -2,8 +2,10 @@
 // real package's signatures. What the phone is asked to do is recorded in PhoneDevice.Actions.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization.Json;
 using System.Threading;
 using System.Threading.Tasks;
 
@@ -11,7 +13,8 @@ namespace Xamarin.Essentials
 {
     /// <summary>
     /// The phone's side of these APIs: its network switch, its secure storage and the list of
-    /// actions (launcher, dialer, SMS, map, speech) that the app asked for.
+    /// actions (launcher, dialer, SMS, map, speech) that the app asked for. The storage lives in
+    /// memory unless KeepStorageIn gives it a file, as a phone keeps it across starts.
     /// </summary>
     public static class PhoneDevice
     {
@@ -19,6 +22,29 @@ namespace Xamarin.Essentials
         public static readonly List<string> Actions = new List<string>();
         public static event Action<string> ActionDone;
         internal static readonly Dictionary<string, string> Storage = new Dictionary<string, string>();
+        static readonly DataContractJsonSerializer StorageFormat = new DataContractJsonSerializer(typeof(Dictionary<string, string>), new DataContractJsonSerializerSettings { UseSimpleDictionaryFormat = true });
+        static string _StorageFile;
+
+        public static void KeepStorageIn(string path)
+        {
+            lock (Storage)
+            {
+                _StorageFile = path;
+                if (File.Exists(path))
+                    using (var stream = File.OpenRead(path))
+                        foreach (var pair in (Dictionary<string, string>)StorageFormat.ReadObject(stream))
+                            Storage[pair.Key] = pair.Value;
+            }
+        }
+
+        internal static void SaveStorage()
+        {
+            if (_StorageFile == null)
+                return;
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(_StorageFile)));
+            using (var stream = File.Create(_StorageFile))
+                StorageFormat.WriteObject(stream, Storage);
+        }
 
         public static void Record(string action)
         {
@@ -163,14 +189,21 @@ namespace Xamarin.Essentials
         public static Task SetAsync(string key, string value)
         {
             lock (PhoneDevice.Storage)
+            {
                 PhoneDevice.Storage[key] = value;
+                PhoneDevice.SaveStorage();
+            }
             return Task.CompletedTask;
         }
 
         public static bool Remove(string key)
         {
             lock (PhoneDevice.Storage)
-                return PhoneDevice.Storage.Remove(key);
+            {
+                bool removed = PhoneDevice.Storage.Remove(key);
+                PhoneDevice.SaveStorage();
+                return removed;
+            }
         }
     }
 
