@@ -3,6 +3,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 
 public static class PublicTools
@@ -33,6 +34,30 @@ public static class PublicTools
         catch
         {
             return "0";
+        }
+    }
+
+    /// <summary>
+    /// برگرداندن نتیجه درخواست سرور
+    /// دکمه تا پایان درخواست غیرفعال است و خطا مقدار پیش فرض برمیگرداند
+    /// </summary>
+    /// <param name="button"></param>
+    /// <param name="call"></param>
+    /// <returns></returns>
+    public static async Task<T> CallServerAsync<T>(Button button, Func<Task<T>> call)
+    {
+        button.IsEnabled = false;
+        try
+        {
+            return await call();
+        }
+        catch
+        {
+            return default(T);
+        }
+        finally
+        {
+            button.IsEnabled = true;
         }
     }
 
@@ -146,9 +171,8 @@ public static class PublicTools
     {
         if (Input.Length == 10)
         {
-            int Year = Convert.ToInt32(Input.Substring(0, 4));
-            int Month = Convert.ToInt32(Input.Substring(5, 2));
-            int Day = Convert.ToInt32(Input.Substring(8, 2));
+            if (!int.TryParse(Input.Substring(0, 4), out int Year) || !int.TryParse(Input.Substring(5, 2), out int Month) || !int.TryParse(Input.Substring(8, 2), out int Day))
+                return false;
 
             System.Globalization.PersianCalendar P = new System.Globalization.PersianCalendar();
 
@@ -162,6 +186,9 @@ public static class PublicTools
                 return false;
 
             if (Month > 6 && Day > 30)
+                return false;
+
+            if (Month == 12 && Day == 30 && !P.IsLeapYear(Year))
                 return false;
 
             return true;

@@ -69,6 +69,20 @@ namespace GallaTra.Tests
         }
 
         [Fact]
+        public void APullBeforeTheFirstLoadEndsShowsTheMessagesOnce()
+        {
+            using var setup = new Setup();
+            var phone = setup.Phone;
+            phone.Run(() =>
+            {
+                Shell.Current.GoToAsync("//personalmessages");
+                phone.Find<RefreshView>("RefreshV").IsRefreshing = true;
+            });
+            Assert.Equal(1, phone.Screen().Split("جلسه اساتید\n").Length - 1);
+            Assert.False(phone.Run(() => phone.Find<RefreshView>("RefreshV").IsRefreshing));
+        }
+
+        [Fact]
         public async Task EachNewsTabListsItsCategoryAndOpensTheNews()
         {
             using var setup = new Setup();

@@ -37,6 +37,7 @@ namespace GallaTra.Tests
         [InlineData("1400/01/00", false)]
         [InlineData("1389/01/01", false)]
         [InlineData("1400/1/1", false)]
+        [InlineData("1400/01/0a", false)]
         public void IsShamsiDateKeepsToTheCalendarSince1390(string input, bool expected)
         {
             Assert.Equal(expected, PublicTools.IsShamsiDate(input));

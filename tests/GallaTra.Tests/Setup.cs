@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -23,6 +24,13 @@ namespace GallaTra.Tests
         readonly WebApplication _Server;
         public ApiServer.Store Store => (ApiServer.Store)_Server.Services.GetService(typeof(ApiServer.Store));
         public Phone Phone { get; private set; }
+        public List<string> Requests { get; } = new List<string>();
+
+        /// <summary>
+        /// Requests whose path ends with Failing get a 500, or lose their connection when Dropped.
+        /// </summary>
+        public string Failing { get; set; }
+        public bool Dropped { get; set; }
 
         public Setup(bool signIn = true, Action<JsonNode> data = null, OSAppTheme theme = OSAppTheme.Light)
         {
@@ -35,6 +43,17 @@ namespace GallaTra.Tests
                 File.WriteAllText(path, seed.ToJsonString());
             }
             _Server = ApiServer.Server.Create(new[] { "--urls", "http://127.0.0.1:0", "--data", path });
+            _Server.Use(async (context, next) =>
+            {
+                lock (Requests)
+                    Requests.Add(context.Request.Path);
+                if (Failing == null || !context.Request.Path.Value.EndsWith(Failing))
+                    await next();
+                else if (Dropped)
+                    context.Abort();
+                else
+                    context.Response.StatusCode = 500;
+            });
             _Server.StartAsync().Wait();
             App._BaseApiUrl = _Server.Urls.First() + "/";
             foreach (var key in new[] { "userNameTea", "passTea", "latestMessageIdTea" })

@@ -22,6 +22,14 @@ namespace GallaTra.Tests
         }
 
         [Fact]
+        public void ATeacherWithNoPictureSignsIn()
+        {
+            using var setup = new Setup(data: seed => seed["Teachers"][0]["PicUrl"] = null);
+            Assert.Contains("== کلاسهای من ==", setup.Phone.Screen());
+            Assert.Null(App._CurrentUser.PicUrl);
+        }
+
+        [Fact]
         public async Task RememberedCredentialsSignInByThemselvesOnTheNextStart()
         {
             using var setup = new Setup(signIn: false);

@@ -148,7 +148,7 @@ namespace GallaTra.Pages
             }
         }
 
-        private void BtnMapGo_Clicked(object sender, EventArgs e)
+        private async void BtnMapGo_Clicked(object sender, EventArgs e)
         {
             // The Location was stored in CommandParameter when the button was built, so the
             // handler needs no lookup back into branchesInfo.
@@ -158,9 +158,7 @@ namespace GallaTra.Pages
 
             try
             {
-                // Not awaited, so only exceptions thrown before the call first yields reach these
-                // catch blocks.
-                Map.OpenAsync(geoLocation, options);
+                await Map.OpenAsync(geoLocation, options);
             }
             catch (FeatureNotSupportedException)
             {

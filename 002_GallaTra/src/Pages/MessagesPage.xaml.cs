@@ -107,7 +107,7 @@ namespace GallaTra.Pages
 
         private async void RefreshV_Refreshing(object sender, EventArgs e)
         {
-            msgList.Clear();
+            msgList?.Clear();
             msgList = null;
             await ShowMessages();
             // Clears the spinner only after the rebuild finishes.

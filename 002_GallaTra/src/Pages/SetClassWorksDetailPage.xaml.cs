@@ -27,18 +27,29 @@ namespace GallaTra.Pages
             title += "  " + PublicTools.MiladiToShamsiTime(session.SessionDate);
             Title = title;
 
-            // Blocks the constructor until the class works load; the list is bound only after the
-            // call returns.
-            var task = Task.Run(async () => await ApiServices.GetClassWorksAsync(session.ClassSessionId));
-            _ClassWorks = task.Result;
-            lstAbsents.ItemsSource = _ClassWorks;
+            // The class works load after the page opens; the list is bound and the submit button
+            // turned on only after the call returns them.
+            btnSetClassWorks.IsEnabled = false;
+            Device.BeginInvokeOnMainThread(async () =>
+            {
+                try
+                {
+                    _ClassWorks = await ApiServices.GetClassWorksAsync(session.ClassSessionId);
+                    lstAbsents.ItemsSource = _ClassWorks;
+                    btnSetClassWorks.IsEnabled = _ClassWorks != null;
+                }
+                catch (Exception ex)
+                {
+                    await DisplayAlert("خطا", ex.Message, "تایید");
+                }
+            });
         }
 
         /// <summary>
         /// Checks every row before any submit; the first row that fails shows an alert and stops,
         /// so nothing is sent until all rows pass.
         /// </summary>
-        private void btnSetClassWorks_Clicked(object sender, EventArgs e)
+        private async void btnSetClassWorks_Clicked(object sender, EventArgs e)
         {
             var classInfo = App._teacherClasses.Single(tc => tc.ClassID == _ClassId);
             var classTypeId = classInfo.ClassTypeID;
@@ -67,8 +78,9 @@ namespace GallaTra.Pages
                 }
             }
 
-            var task = Task.Run(async () => await ApiServices.SetClassWorksAsync(_SessionId, _ClassWorks));
-            var res = task.Result;
+            // The button is off until the server call finishes, and a call that throws counts as
+            // failed.
+            var res = await PublicTools.CallServerAsync(btnSetClassWorks, () => ApiServices.SetClassWorksAsync(_SessionId, _ClassWorks));
             if (res)
             {
                 DisplayAlert("ثبت فعالیت ها", "غیبت ها و فعالیتها با موفقیت ثبت شدند", "تایید");
@@ -76,10 +88,11 @@ namespace GallaTra.Pages
             else
             {
                 DisplayAlert("خطا", "متاسفانه در هنگام ثبت خطایی رخ داده است", "تایید");
+                return;
             }
 
-            // Pops this page whether the submit succeeded or failed; Android pops a second page as
-            // well.
+            // Pops this page only after a successful submit, so a failed one can be sent again;
+            // Android pops a second page as well.
             Navigation.PopAsync();
             if (DeviceInfo.Platform == DevicePlatform.Android)
             {

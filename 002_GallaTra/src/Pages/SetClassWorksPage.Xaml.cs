@@ -32,9 +32,8 @@ namespace GallaTra.Pages
 
             base.OnAppearing();
             DateTime? serverDate = await ApiServices.GetServerCurrentDateTime();
-            // Throws if the server returned no date, so the lists below are never filled on that
-            // path.
-            _CurrentDate = serverDate.Value;
+            // The device's clock stands in when the server returned no date.
+            _CurrentDate = serverDate ?? DateTime.Now;
 
             _ClassSessions = new ObservableCollection<ClassSessionViewModel>();
             var _Sessions = await ApiServices.GetClassSessionsAsync(_ClassId);
@@ -46,7 +45,7 @@ namespace GallaTra.Pages
 
             _EditableClassSessions = new ObservableCollection<ClassSessionViewModel>();
             // Sessions dated within the last 24 hours of server time count as editable; the server
-            // clock is used, not the device's. Example: server now 10:00 keeps sessions from 10:00
+            // clock is used while it answers. Example: server now 10:00 keeps sessions from 10:00
             // the previous day onward.
             var _EditableSessions = _Sessions.Where(sess => sess.SessionDate >= _CurrentDate.AddHours(-24)).ToList();
 
@@ -64,11 +63,12 @@ namespace GallaTra.Pages
                 lstEditWorks.HeightRequest = _EditableClassSessions.Count * 100;
         }
 
-        private void BtnCreateSession_Clicked(object sender, EventArgs e)
+        private async void BtnCreateSession_Clicked(object sender, EventArgs e)
         {
-            // Blocks the UI thread until the server call finishes. A new session is added to both
-            // lists because it is always inside the editable window.
-            var _session = Task.Run(async () => await ApiServices.CreateClassSessionAsync(_ClassId)).Result;
+            // The button is off until the server call finishes, and a call that throws counts as
+            // not created. A new session is added to both lists because it is always inside the
+            // editable window.
+            var _session = await PublicTools.CallServerAsync(btnCreateSession, () => ApiServices.CreateClassSessionAsync(_ClassId));
             if (_session != null)
             {
                 DisplayAlert("جلسه جدید", "جلسه جدید برای کلاس ایجاد شد", "تایید");

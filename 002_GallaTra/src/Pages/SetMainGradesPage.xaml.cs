@@ -71,7 +71,7 @@ namespace GallaTra.Pages
             ShowStudentInfo();
         }
 
-        private void btnNext_Clicked(object sender, EventArgs e)
+        private async void btnNext_Clicked(object sender, EventArgs e)
         {
             if (!CheckEnteredGrades())
                 return;
@@ -90,9 +90,9 @@ namespace GallaTra.Pages
             }
             else
             {
-                // On the last student the same button sends every student's grades, blocking until
-                // the server answers.
-                if (Task.Run(async () => await ApiServices.SetClassGradesAsync(_StudentsGradesList)).Result)
+                // On the last student the same button sends every student's grades, and stays off
+                // until the server answers; a call that throws counts as failed.
+                if (await PublicTools.CallServerAsync(btnNext, () => ApiServices.SetClassGradesAsync(_StudentsGradesList)))
                 {
                     DisplayAlert("ثبت نمره ها", "نمره های دانشجویان با موفقیت ثبت شدند", "تایید");
                     // Android pops one more page, so the user returns two pages back there.

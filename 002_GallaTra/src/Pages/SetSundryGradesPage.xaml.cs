@@ -39,14 +39,15 @@ namespace GallaTra.Pages
             return true;
         }
 
-        private void BtnOk_Clicked(object sender, EventArgs e)
+        private async void BtnOk_Clicked(object sender, EventArgs e)
         {
             //checking for grade
             bool resultCheking = CheckEnteredGrades();
             if (resultCheking)
             {
-                //try to set to api
-                bool setResult = Task.Run(async () => await ApiServices.SetClassSundryGradesAsync(_StudentsGradesList)).Result;
+                //try to set to api; the button stays off until the server answers, and a call that
+                //throws counts as failed
+                bool setResult = await PublicTools.CallServerAsync(btnOk, () => ApiServices.SetClassSundryGradesAsync(_StudentsGradesList));
                 if (setResult)
                 {
                     DisplayAlert("ثبت نمرات متفرقه", "نمره های دانشجویان با موفقیت ثبت شدند", "تایید");

@@ -22,12 +22,19 @@ namespace GallaTra.Pages
             xxx += "  " + PublicTools.MiladiToShamsiTime(session.SessionDate);
             Title = xxx;
 
-            var res = Task.Run(async () => { return await ApiServices.GetClassWorksAsync(session.ClassSessionId); });
-            // Blocks the UI thread in the constructor until the server answers; Task.Run keeps the
-            // awaited call off this thread's context. A failed call throws AggregateException
-            // here, so the page isn't built.
-            _ClassWorks = res.Result;
-            lstAbsents.ItemsSource = _ClassWorks;
+            // The class works load after the page opens, and a failed call shows an alert.
+            Device.BeginInvokeOnMainThread(async () =>
+            {
+                try
+                {
+                    _ClassWorks = await ApiServices.GetClassWorksAsync(session.ClassSessionId);
+                    lstAbsents.ItemsSource = _ClassWorks;
+                }
+                catch (Exception ex)
+                {
+                    await DisplayAlert("خطا", ex.Message, "تایید");
+                }
+            });
         }
     }
 }

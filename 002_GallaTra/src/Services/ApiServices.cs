@@ -46,7 +46,7 @@ namespace GallaTra.Services
             {
                 UserDataViewModel userData = await response.Content.ReadAsAsync<UserDataViewModel>();
                 if (userData != null)
-                    userData.PicUrl = userData.PicUrl.Replace("~/", App._BaseApiUrl + "EvvomexFtpRoot/");
+                    userData.PicUrl = userData.PicUrl?.Replace("~/", App._BaseApiUrl + "EvvomexFtpRoot/");
                 return userData;
             }
             return null;
