@@ -12,7 +12,7 @@ namespace GallaTra.Tests
     public class ToolsTests
     {
         [Fact]
-        public async Task AClassChatLoadsSendsReceivesByTheTimerAndSpeaks()
+        public async Task AClassChatLoadsSendsReceivesByTheTimerSpeaksAndStopsWhenLeft()
         {
             using var setup = new Setup();
             var phone = setup.Phone;
@@ -45,6 +45,28 @@ namespace GallaTra.Tests
 
             phone.Tap("btnSpeech", 5);
             Assert.Equal(new[] { "speak Thank you!" }, PhoneDevice.Actions);
+
+            setup.Failing = "Chat/GetChatMsgs";
+            await Task.Delay(1500);
+            phone.WaitIdle();
+            setup.Dropped = true;
+            Assert.True((await new HttpClient().PostAsJsonAsync(App._BaseApiUrl + "api/Chat/SetChatMsg", student)).IsSuccessStatusCode);
+            await Task.Delay(1500);
+            phone.WaitIdle();
+            setup.Failing = null;
+            await Task.Delay(1500);
+            phone.WaitIdle();
+            Assert.Equal(new long[] { 1, 2, 3, 6, 7, 8 }, Lines().Select(c => c.ChatId));
+
+            phone.Back();
+            int Polls()
+            {
+                lock (setup.Requests)
+                    return setup.Requests.Count(path => path.EndsWith("Chat/GetChatMsgs"));
+            }
+            int polls = Polls();
+            await Task.Delay(3500);
+            Assert.InRange(Polls(), polls, polls + 1);
         }
 
         [Fact]

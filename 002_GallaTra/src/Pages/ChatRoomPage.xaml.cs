@@ -1,6 +1,7 @@
 using GallaTra.Models;
 using GallaTra.Services;
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
@@ -40,8 +41,8 @@ namespace GallaTra.Pages
             /*
             First Time load */
             RefreshChatList();
-            // This runs after the first load, so the class badge is cleared only once this class's
-            // messages have been fetched.
+            // The first load has only been started here; the class badge is cleared without
+            // waiting for it.
             tc.NewChatMsgs = 0;
 
             /*
@@ -52,18 +53,26 @@ namespace GallaTra.Pages
                 RefreshChatList();
                 /*
                 True for automatically restart timer
-                False for stop */
-                return true;
+                False for stop, once the page has left the navigation */
+                return Parent != null;
             });
         }
-        private void RefreshChatList()
+        private async void RefreshChatList()
         {
-            // .Result blocks the caller until the server replies. This runs on the UI thread from
-            // both the constructor and the timer.
-            var result = Task.Run(async () => await ApiServices.GetChatMsgs(_ClassId, _latestChatId)).Result;
-            if (result.Count > 0)
+            // Runs on the UI thread from the constructor, the timer and a send without waiting
+            // for the server; a failed request is left to the next tick. Replies can overlap, so
+            // messages at or below the cursor are already shown and skipped.
+            List<Chat> result = null;
+            try
             {
-                foreach (Chat chatMSg in result)
+                result = await ApiServices.GetChatMsgs(_ClassId, _latestChatId);
+            }
+            catch
+            {
+            }
+            if (result != null && result.Count > 0)
+            {
+                foreach (Chat chatMSg in result.Where(chat => chat.ChatId > _latestChatId))
                 {
                     // Ownership is decided only by TeacherId matching the signed-in user. The hex
                     // strings are bound to the Label and Frame colours.
@@ -90,7 +99,7 @@ namespace GallaTra.Pages
                 _latestChatId = lastchat.ChatId;
             }
         }
-        void BtnSend_Clicked(System.Object sender, System.EventArgs e)
+        async void BtnSend_Clicked(System.Object sender, System.EventArgs e)
         {
             /*
                 Check Is Message have body */
@@ -109,8 +118,9 @@ namespace GallaTra.Pages
             };
 
             // A sent message is not added locally. The refresh below fetches it, so it appears
-            // once and the cursor advances past it.
-            if (Task.Run(async () => await ApiServices.SetChatMsg(newMsg)).Result)
+            // once and the cursor advances past it. The button is off until the server call
+            // finishes, and a call that throws counts as failed.
+            if (await PublicTools.CallServerAsync(btnSend, () => ApiServices.SetChatMsg(newMsg)))
             {
                 /*
                     Clear Chat Message */
