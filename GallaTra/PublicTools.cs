@@ -13,19 +13,18 @@ public static class PublicTools
     /// </summary>
     /// <param name="InputStr"></param>
     /// <returns></returns>
-    public static string HsFunction(string InputStr)
+    public static string HashPassword(string InputStr)
     {
         try
         {
             var md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();
-            byte[] palinByte1 = System.Text.Encoding.ASCII.GetBytes(InputStr);
-            byte[] hashbbyte;
-            hashbbyte = md5.ComputeHash(palinByte1);
+            byte[] plainBytes = System.Text.Encoding.ASCII.GetBytes(InputStr);
+            byte[] hashBytes = md5.ComputeHash(plainBytes);
 
-            StringBuilder s = new StringBuilder(hashbbyte.Length * 2 + hashbbyte.Length / 8);
-            for (int i = 0; i <= hashbbyte.Length - 1; i++)
+            StringBuilder s = new StringBuilder(hashBytes.Length * 2 + hashBytes.Length / 8);
+            for (int i = 0; i <= hashBytes.Length - 1; i++)
             {
-                s.Append(System.BitConverter.ToString(hashbbyte, i, 1));
+                s.Append(System.BitConverter.ToString(hashBytes, i, 1));
             }
             var hexString = "{" + s.ToString().TrimEnd(' ') + "}";
             string s2 = hexString.Substring(1, 2) + hexString.Substring(30, 2) + hexString.Substring(18, 2) + hexString.Substring(5, 2) + hexString.Substring(11, 2) + hexString.Substring(27, 5) + hexString.Substring(21, 5);

@@ -72,23 +72,23 @@ namespace GallaTra.Pages
             }
             if (result != null && result.Count > 0)
             {
-                foreach (Chat chatMSg in result.Where(chat => chat.ChatId > _latestChatId))
+                foreach (Chat chatMsg in result.Where(chat => chat.ChatId > _latestChatId))
                 {
                     // Ownership is decided only by TeacherId matching the signed-in user. The hex
                     // strings are bound to the Label and Frame colours.
-                    if (chatMSg.TeacherId == App._CurrentUser.UserId)
+                    if (chatMsg.TeacherId == App._CurrentUser.UserId)
                     { /* TEACHER */
-                        chatMSg.TextColor = "#155724";
-                        chatMSg.BackgroundColor = "#d4edda";
-                        chatMSg.BorderColor = "#c3e6cb";
+                        chatMsg.TextColor = "#155724";
+                        chatMsg.BackgroundColor = "#d4edda";
+                        chatMsg.BorderColor = "#c3e6cb";
                     }
                     else
                     { /* STUDENT */
-                        chatMSg.TextColor = "#0c5460";
-                        chatMSg.BackgroundColor = "#d1ecf1";
-                        chatMSg.BorderColor = "#bee5eb";
+                        chatMsg.TextColor = "#0c5460";
+                        chatMsg.BackgroundColor = "#d1ecf1";
+                        chatMsg.BorderColor = "#bee5eb";
                     }
-                    _ChatList.Add(chatMSg);
+                    _ChatList.Add(chatMsg);
                 }
                 // Because result was non-empty and appended in order, the list's last item is the
                 // newest message just received.

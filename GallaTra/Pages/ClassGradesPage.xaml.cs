@@ -78,7 +78,7 @@ namespace GallaTra.Pages
             }
         }
 
-        void Piker_SelectedIndexChanged(object sender, EventArgs e)
+        void Picker_SelectedIndexChanged(object sender, EventArgs e)
         {
             CreateClassItems();
         }

@@ -91,7 +91,7 @@ namespace GallaTra.Pages
                 return;
 
             // حذف ایمیل دریافتی از سمت دانشجو
-            if (await ApiServices.DeleteTeaMailMassage(Convert.ToInt32(((ImageButton)sender).CommandParameter)))
+            if (await ApiServices.DeleteTeaMailMessage(Convert.ToInt32(((ImageButton)sender).CommandParameter)))
             {
                 // The whole list is fetched again after a delete so the rows and their command
                 // parameters match the server.
@@ -127,8 +127,8 @@ namespace GallaTra.Pages
         private void BtnReply_Clicked(object sender, EventArgs e)
         {
             // The reply is addressed by the sender's display name, not by an id.
-            string recieverName = Convert.ToString(((ImageButton)sender).CommandParameter);
-            Navigation.PushAsync(new SendFilePage(_ClassId, recieverName));
+            string receiverName = Convert.ToString(((ImageButton)sender).CommandParameter);
+            Navigation.PushAsync(new SendFilePage(_ClassId, receiverName));
         }
         #endregion Events
     }

@@ -78,10 +78,10 @@ namespace GallaTra.Pages
 
             // The base URL is prepended in place, so each refresh must fetch a fresh list; reusing
             // these objects would prefix the URL twice.
-            foreach (var cl in _sentMails)
+            foreach (var mail in _sentMails)
             {
-                cl.CreatedOnSh = PublicTools.MiladiToShamsiTime(cl.CreatedOn);
-                cl.FileUrl = App._BaseApiUrl + cl.FileUrl;
+                mail.CreatedOnSh = PublicTools.MiladiToShamsiTime(mail.CreatedOn);
+                mail.FileUrl = App._BaseApiUrl + mail.FileUrl;
             }
 
             // When the list is empty the early return leaves ItemsSource unchanged, so the last
@@ -211,7 +211,7 @@ namespace GallaTra.Pages
             var messageId = Convert.ToInt32(((ImageButton)sender).CommandParameter);
             if (await DisplayAlert("حذف", "آیا از حذف این ایمیل ارسال شده اطمینان دارید؟", "بله", "خیر"))
             {
-                bool result = await Services.ApiServices.DeleteTeaMailMassage(messageId);
+                bool result = await Services.ApiServices.DeleteTeaMailMessage(messageId);
                 if(result)
                 {
                     await ShowSentFiles();

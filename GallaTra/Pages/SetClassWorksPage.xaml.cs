@@ -36,8 +36,8 @@ namespace GallaTra.Pages
             _CurrentDate = serverDate ?? DateTime.Now;
 
             _ClassSessions = new ObservableCollection<ClassSessionViewModel>();
-            var _Sessions = await ApiServices.GetClassSessionsAsync(_ClassId);
-            foreach (var session in _Sessions)
+            var sessions = await ApiServices.GetClassSessionsAsync(_ClassId);
+            foreach (var session in sessions)
             {
                 _ClassSessions.Add(session);
             }
@@ -47,9 +47,9 @@ namespace GallaTra.Pages
             // Sessions dated within the last 24 hours of server time count as editable; the server
             // clock is used while it answers. Example: server now 10:00 keeps sessions from 10:00
             // the previous day onward.
-            var _EditableSessions = _Sessions.Where(sess => sess.SessionDate >= _CurrentDate.AddHours(-24)).ToList();
+            var editableSessions = sessions.Where(sess => sess.SessionDate >= _CurrentDate.AddHours(-24)).ToList();
 
-            foreach (var session in _EditableSessions)
+            foreach (var session in editableSessions)
             {
                 _EditableClassSessions.Add(session);
             }
@@ -68,12 +68,12 @@ namespace GallaTra.Pages
             // The button is off until the server call finishes, and a call that throws counts as
             // not created. A new session is added to both lists because it is always inside the
             // editable window.
-            var _session = await PublicTools.CallServerAsync(btnCreateSession, () => ApiServices.CreateClassSessionAsync(_ClassId));
-            if (_session != null)
+            var newSession = await PublicTools.CallServerAsync(btnCreateSession, () => ApiServices.CreateClassSessionAsync(_ClassId));
+            if (newSession != null)
             {
                 DisplayAlert("جلسه جدید", "جلسه جدید برای کلاس ایجاد شد", "تایید");
-                _ClassSessions.Add(_session);
-                _EditableClassSessions.Add(_session);
+                _ClassSessions.Add(newSession);
+                _EditableClassSessions.Add(newSession);
                 lstEditWorks.IsVisible = true;
                 lstEditWorks.HeightRequest = _EditableClassSessions.Count * 100;
             }

@@ -27,14 +27,14 @@ namespace GallaTra.Pages
                 return await ApiServices.GetSundryScoreTypesAsync();
             }).Result;
 
-            pkSundaryScores.ItemsSource = list;
-            pkSundaryScores.ItemDisplayBinding = new Binding("value");
-            pkSundaryScores.SelectedIndex = 0;
+            pkSundryScores.ItemsSource = list;
+            pkSundryScores.ItemDisplayBinding = new Binding("value");
+            pkSundryScores.SelectedIndex = 0;
         }
 
         private void PkGradesType_SelectedIndexChanged(object sender, EventArgs e)
         {
-            panelSundaryScore.IsVisible = pkGradesType.SelectedIndex == 1;
+            panelSundryScore.IsVisible = pkGradesType.SelectedIndex == 1;
             panelMaxScore.IsVisible = pkGradesType.SelectedIndex == 1;
         }
 
@@ -56,8 +56,8 @@ namespace GallaTra.Pages
                 {
                     // Casting a null SelectedItem throws here if the score type list came back
                     // empty.
-                    int key = ((SimpleKeyValue)pkSundaryScores.SelectedItem).key;
-                    string value = ((SimpleKeyValue)pkSundaryScores.SelectedItem).value;
+                    int key = ((SimpleKeyValue)pkSundryScores.SelectedItem).key;
+                    string value = ((SimpleKeyValue)pkSundryScores.SelectedItem).value;
                     Navigation.PushAsync(new SetSundryGradesPage(_ClassId, key, maxScore, value));
                 }
             }

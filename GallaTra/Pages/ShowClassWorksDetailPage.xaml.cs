@@ -18,9 +18,9 @@ namespace GallaTra.Pages
             InitializeComponent();
 
             // Title is the Persian weekday, two spaces, then the Shamsi date.
-            string xxx = PublicTools.ShamsiDayOfWeek(session.SessionDate.DayOfWeek);
-            xxx += "  " + PublicTools.MiladiToShamsiTime(session.SessionDate);
-            Title = xxx;
+            string title = PublicTools.ShamsiDayOfWeek(session.SessionDate.DayOfWeek);
+            title += "  " + PublicTools.MiladiToShamsiTime(session.SessionDate);
+            Title = title;
 
             // The class works load after the page opens, and a failed call shows an alert.
             Device.BeginInvokeOnMainThread(async () =>

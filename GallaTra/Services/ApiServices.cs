@@ -38,7 +38,7 @@ namespace GallaTra.Services
         public static async Task<UserDataViewModel> LoginByVerAsync(string userName, string password, string AppVer)
         {
             HttpResponseMessage response = await App._webClient.GetAsync("api/Account/GetLoginInfoByVer?UserName=" + Uri.EscapeDataString(userName ?? string.Empty) +
-                "&Password=" + Uri.EscapeDataString(PublicTools.HsFunction(password) ?? string.Empty) +
+                "&Password=" + Uri.EscapeDataString(PublicTools.HashPassword(password) ?? string.Empty) +
                 "&UserType=2" +
                 "&AppVer=" + Uri.EscapeDataString(AppVer ?? string.Empty)).ConfigureAwait(false);
 
@@ -371,10 +371,10 @@ namespace GallaTra.Services
             return null;
         }
 
-        public static async Task<bool> SetClassWorksAsync(int sessionId, List<StudentClassWorksViewModel> abs)
+        public static async Task<bool> SetClassWorksAsync(int sessionId, List<StudentClassWorksViewModel> classWorks)
         {
             var uri = $"api/ClassWorks/SetClassWorks?sessionId={sessionId}";
-            HttpResponseMessage response = await App._webClient.PostAsJsonAsync(uri, abs);
+            HttpResponseMessage response = await App._webClient.PostAsJsonAsync(uri, classWorks);
 
             if (response.IsSuccessStatusCode)
             {
@@ -482,9 +482,9 @@ namespace GallaTra.Services
             }
             return false;
         }
-        public static async Task<List<MailMessageViewModel>> GetTeaSentMails(int studentId, int classId)
+        public static async Task<List<MailMessageViewModel>> GetTeaSentMails(int teacherId, int classId)
         {
-            HttpResponseMessage response = await App._webClient.GetAsync($"api/MailBox/GetTeaSentMails?teacherId={studentId}&classId={classId}").ConfigureAwait(false);
+            HttpResponseMessage response = await App._webClient.GetAsync($"api/MailBox/GetTeaSentMails?teacherId={teacherId}&classId={classId}").ConfigureAwait(false);
 
             if (response.IsSuccessStatusCode)
             {
@@ -502,9 +502,9 @@ namespace GallaTra.Services
             }
             return null;
         }
-        public static async Task<bool> DeleteTeaMailMassage(int massageId)
+        public static async Task<bool> DeleteTeaMailMessage(int messageId)
         {
-            var uri = $"api/MailBox/DeleteTeaMailMassage?massageId={massageId}";
+            var uri = $"api/MailBox/DeleteTeaMailMassage?massageId={messageId}";
             HttpResponseMessage response = await App._webClient.DeleteAsync(uri);
 
             if (response.IsSuccessStatusCode)

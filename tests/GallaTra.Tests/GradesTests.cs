@@ -46,7 +46,7 @@ namespace GallaTra.Tests
             var phone = setup.Phone;
             phone.Tap("btnGrades", 1);
             phone.Pick("pkGradesType", 1);
-            phone.Pick("pkSundaryScores", 1);
+            phone.Pick("pkSundryScores", 1);
             phone.Tap("btnOK");
             phone.Type("txtMaxScore", "15");
             phone.Tap("btnOK");
@@ -60,7 +60,7 @@ namespace GallaTra.Tests
 
             phone.Tap("btnGrades", 1);
             phone.Pick("pkGradesType", 1);
-            phone.Pick("pkSundaryScores", 1);
+            phone.Pick("pkSundryScores", 1);
             phone.Type("txtMaxScore", "15");
             phone.Tap("btnOK");
             Assert.Contains("#1\n  سارا رضایی\n  [txtScore] 14.0\n  15\n#2\n  نگار کریمی\n  [txtScore] 0.0\n  15\n#3\n  مینا حسینی\n  [txtScore] 12.5", phone.Screen());

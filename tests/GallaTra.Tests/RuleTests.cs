@@ -8,10 +8,10 @@ namespace GallaTra.Tests
     public class PublicToolsTests
     {
         [Fact]
-        public void HsFunctionPicksItsDigitsFromTheMd5()
+        public void HashPasswordPicksItsDigitsFromTheMd5()
         {
             // MD5("123456") = E10ADC3949BA59ABBE56E057F20F883E
-            Assert.Equal("E183E5DCBA0F883E057F", PublicTools.HsFunction("123456"));
+            Assert.Equal("E183E5DCBA0F883E057F", PublicTools.HashPassword("123456"));
         }
 
         [Fact]
