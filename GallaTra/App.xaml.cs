@@ -70,7 +70,6 @@ namespace GallaTra
                 _statusBarColor = Color.FromRgb(252, 136, 0);
                 _navBarColor = Color.FromRgb(248, 249, 250);
                 AppResources.GridDetailsBackgroundColor = Color.FromRgb(242, 242, 242);
-                AppResources.GridDetailsBackgroundColor = Color.FromRgb(242, 242, 242);
 
             }
         }

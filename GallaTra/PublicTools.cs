@@ -73,8 +73,7 @@ public static class PublicTools
         DateTime Temp = Miladi.Value;
 
         System.Globalization.PersianCalendar P = new System.Globalization.PersianCalendar();
-        var res = P.GetYear(Temp) + "/" + P.GetMonth(Temp).ToString("00") + "/" + P.GetDayOfMonth(Temp).ToString("00");
-        return res;
+        return P.GetYear(Temp) + "/" + P.GetMonth(Temp).ToString("00") + "/" + P.GetDayOfMonth(Temp).ToString("00");
     }
 
     /// <summary>

@@ -40,8 +40,7 @@ namespace GallaTra.Models
                 _AbsentStatus = value;
                 if (value != (byte)PublicEnums.AbsentStatus.Present)
                 {
-                    // 0 is written as the raw reset value, not through a named WorkStatus member.
-                    _WorkStatus = 0;
+                    _WorkStatus = (byte)PublicEnums.WorkStatus.Unknown;
                     _Note = "";
                     PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("WorkStatus"));
                     PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("Note"));

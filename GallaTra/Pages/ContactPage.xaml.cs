@@ -23,8 +23,7 @@ namespace GallaTra.Pages
                 // Task.Run moves the async fetch off the UI thread so blocking on Result cannot
                 // deadlock on the UI context; the constructor still waits for the whole download,
                 // and an API failure surfaces here as an AggregateException.
-                var T = Task.Run(async () => await ApiServices.GetBranchesInfoAsync());
-                branchesInfo = T.Result;
+                branchesInfo = Task.Run(async () => await ApiServices.GetBranchesInfoAsync()).Result;
             }
 
             grdContacts.RowSpacing = 15;
@@ -77,7 +76,7 @@ namespace GallaTra.Pages
 
                     // Android resolves custom fonts by asset file name plus "#" plus the family
                     // name, other platforms by the registered family name.
-                    if (Device.RuntimePlatform == "Android")
+                    if (Device.RuntimePlatform == Device.Android)
                     {
                         // A contact with a PhoneType outside 1 to 4 still takes a row with its
                         // title, but gets no icon, number or button.

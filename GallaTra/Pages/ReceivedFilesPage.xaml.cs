@@ -70,7 +70,7 @@ namespace GallaTra.Pages
                 // The new-message count is reset only when the list is non-empty; an empty result
                 // leaves the class's counter as it was. Single throws if the class is missing from
                 // App._teacherClasses or appears there twice.
-                App._teacherClasses[App._teacherClasses.IndexOf(@class)].NewReceivedMails = 0;
+                @class.NewReceivedMails = 0;
             }
         }
 

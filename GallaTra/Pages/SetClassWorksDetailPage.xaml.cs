@@ -1,3 +1,4 @@
+using GallaTra.Codes;
 using GallaTra.Models;
 using GallaTra.Services;
 using System;
@@ -58,18 +59,18 @@ namespace GallaTra.Pages
             {
                 // AbsentStatus and WorkStatus are picker indexes; 0 is the first picker entry, so
                 // a row left at 0 blocks submission.
-                if (item.AbsentStatus == 0)
+                if (item.AbsentStatus == (byte)PublicEnums.AbsentStatus.Unknown)
                 {
                     DisplayAlert("خطا", "لطفا وضعیت حضور غیاب همه را مشخص کنید", "تایید");
                     return;
                 }
-                if (item.AbsentStatus == 1)
+                if (item.AbsentStatus == (byte)PublicEnums.AbsentStatus.Present)
                 {
                     // Activity rating and note are required for present students only in class
                     // types 39 and 40 or department 5.
                     if (classTypeId == 39 || classTypeId == 40 || departmentId == 5)
                     {
-                        if (item.WorkStatus == 0 || string.IsNullOrWhiteSpace(item.Note))
+                        if (item.WorkStatus == (byte)PublicEnums.WorkStatus.Unknown || string.IsNullOrWhiteSpace(item.Note))
                         {
                             DisplayAlert("خطا", "لطفا همه موارد را برای دانشجویان حاضر پر کنید", "تایید");
                             return;

@@ -29,7 +29,7 @@ namespace GallaTra.Pages
             foreach (var grade in _StudentsGradesList[_CurrentIndex].GradesList)
             {
                 sumScore += grade.Score;
-                sumMaxScore += (decimal) grade.MaxScore;
+                sumMaxScore += grade.MaxScore;
             }
 
             lblSumScore.Text = sumScore.ToString();
@@ -44,7 +44,7 @@ namespace GallaTra.Pages
         {
             foreach (var grade in _StudentsGradesList[_CurrentIndex].GradesList)
             {
-                if (grade.Score > (decimal) grade.MaxScore)
+                if (grade.Score > grade.MaxScore)
                 {
                     // DisplayAlert is not awaited; the method returns false at once while the
                     // alert is still showing.

@@ -42,8 +42,7 @@ namespace GallaTra.Pages
         private async void BtnOk_Clicked(object sender, EventArgs e)
         {
             //checking for grade
-            bool resultCheking = CheckEnteredGrades();
-            if (resultCheking)
+            if (CheckEnteredGrades())
             {
                 //try to set to api; the button stays off until the server answers, and a call that
                 //throws counts as failed

@@ -167,7 +167,7 @@ namespace GallaTra.Services
         #endregion
 
         #region DiscontentsController
-        public static async System.Threading.Tasks.Task<bool> PostDiscontent(Discontent dsc)
+        public static async Task<bool> PostDiscontent(Discontent dsc)
         {
             var uri = "api/Discontents/PostDiscontent";
             HttpResponseMessage response = await App._webClient.PostAsJsonAsync(uri, dsc);
@@ -251,15 +251,13 @@ namespace GallaTra.Services
 
         public static List<SimpleKeyValue> GetPeriodTypesSimpleInfo()
         {
-            List<SimpleKeyValue> Included = new List<SimpleKeyValue>()
+            return new List<SimpleKeyValue>()
                     {
                         new SimpleKeyValue() { key = 0, value = "همه"},
                         new SimpleKeyValue() { key = 1, value = "فشرده نیمه 1"},
                         new SimpleKeyValue() { key = 2, value = "فشرده نیمه 2"},
                         new SimpleKeyValue() { key = 3, value = "سایر انواع"},
                     };
-
-            return Included;
         }
 
         public static async Task<List<SimpleKeyValue>> GetClassNoSimpleInfoConAsync(int BoysGirls, int IsOnline, int BranchId, int TermId, int DepartmentId, int ClassPeriodTypeId)
