@@ -86,8 +86,7 @@ namespace GallaTra.Pages
 
         private async void BtnDelete_Clicked(object sender, EventArgs e)
         {
-            bool result = await DisplayAlert("حذف", "آیا از حذف این ایمیل اطمینان دارید؟", "بله", "خیر");
-            if (!result)
+            if (!await DisplayAlert("حذف", "آیا از حذف این ایمیل اطمینان دارید؟", "بله", "خیر"))
                 return;
 
             // حذف ایمیل دریافتی از سمت دانشجو

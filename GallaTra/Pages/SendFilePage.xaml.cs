@@ -211,8 +211,7 @@ namespace GallaTra.Pages
             var messageId = Convert.ToInt32(((ImageButton)sender).CommandParameter);
             if (await DisplayAlert("حذف", "آیا از حذف این ایمیل ارسال شده اطمینان دارید؟", "بله", "خیر"))
             {
-                bool result = await Services.ApiServices.DeleteTeaMailMessage(messageId);
-                if(result)
+                if (await Services.ApiServices.DeleteTeaMailMessage(messageId))
                 {
                     await ShowSentFiles();
                 }

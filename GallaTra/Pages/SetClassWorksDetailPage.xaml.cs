@@ -81,8 +81,7 @@ namespace GallaTra.Pages
 
             // The button is off until the server call finishes, and a call that throws counts as
             // failed.
-            var res = await PublicTools.CallServerAsync(btnSetClassWorks, () => ApiServices.SetClassWorksAsync(_SessionId, _ClassWorks));
-            if (res)
+            if (await PublicTools.CallServerAsync(btnSetClassWorks, () => ApiServices.SetClassWorksAsync(_SessionId, _ClassWorks)))
             {
                 DisplayAlert("ثبت فعالیت ها", "غیبت ها و فعالیتها با موفقیت ثبت شدند", "تایید");
             }

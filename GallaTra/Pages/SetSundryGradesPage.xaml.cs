@@ -46,8 +46,7 @@ namespace GallaTra.Pages
             {
                 //try to set to api; the button stays off until the server answers, and a call that
                 //throws counts as failed
-                bool setResult = await PublicTools.CallServerAsync(btnOk, () => ApiServices.SetClassSundryGradesAsync(_StudentsGradesList));
-                if (setResult)
+                if (await PublicTools.CallServerAsync(btnOk, () => ApiServices.SetClassSundryGradesAsync(_StudentsGradesList)))
                 {
                     DisplayAlert("ثبت نمرات متفرقه", "نمره های دانشجویان با موفقیت ثبت شدند", "تایید");
                     Navigation.PopAsync();

@@ -25,8 +25,7 @@ namespace GallaTra.Services
             HttpResponseMessage response = await App._webClient.GetAsync("api/Public/GetCurrentDateTime");
             if (response.IsSuccessStatusCode)
             {
-                DateTime dt = await response.Content.ReadAsAsync<DateTime>();
-                return dt;
+                return await response.Content.ReadAsAsync<DateTime>();
             }
             else
                 return null;
